@@ -1,0 +1,7 @@
+namespace Cysaria.Consumer.Mobile.Common
+{
+    public class PaymentsWebRoutes
+    {
+        public const string PaymentResponse = "PaymentResponse";
+    }
+}
