@@ -80,7 +80,7 @@ namespace Cysaria.Consumer.Mobile.ViewModels
             {
                 App.LogRuntimeData(LogLevel.Trace, LogScope.Messaging, "ExecuteOnShow: START");
 
-                TokenResponse tokenResponse = await CysariaSsoService.GetExistingTokenAsync();
+                ExistingTokenResponse tokenResponse = await CysariaSsoService.GetExistingTokenAsync();
 
                 // A refreshed token changes the access_token query value, so the web views that
                 // embed it rebuild their URLs.
@@ -129,10 +129,10 @@ namespace Cysaria.Consumer.Mobile.ViewModels
             }
         }
 
-        public ImageSource HomeIcon => ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.home-icon.png", null);
+        public ImageSource HomeIcon => ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.home-icon.png", typeof(App));
 
-        public ImageSource CameraIcon => ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.camera-icon.png", null);
+        public ImageSource CameraIcon => ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.camera-icon.png", typeof(App));
 
-        public ImageSource MessageIcon => ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.message-icon.png", null);
+        public ImageSource MessageIcon => ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.message-icon.png", typeof(App));
     }
 }

@@ -171,7 +171,7 @@ namespace Cysaria.Consumer.Mobile.ViewModels
         {
             get
             {
-                return ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.cysaria-logo.png", null);
+                return ImageSource.FromResource("Cysaria.Consumer.Mobile.Images.cysaria-logo.png", typeof(App));
             }
         }
     }

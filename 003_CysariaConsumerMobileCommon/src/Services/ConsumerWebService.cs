@@ -23,12 +23,8 @@ namespace Cysaria.Consumer.Mobile.Common.Services
         {
             _consumerWebClient = consumerWebClient;
             _deviceService = DependencyService.Get<IDeviceService>();
-            // The database loads in the background, so a call made right after construction can
-            // find _registrationDatabase still null.
-            Task.Run(async () =>
-            {
-                _registrationDatabase = await RegistrationDatabase.Instance;
-            });
+            // Waits for the database to open, so a call made right after construction finds it.
+            _registrationDatabase = RegistrationDatabase.Instance.GetAwaiter().GetResult();
         }
 
         public async Task RegisterAsync(string accessToken)

@@ -23,7 +23,7 @@ namespace Cysaria.Consumer.Mobile.Common.Services
         {
             _ssoClient = cysariaSsoClient;
             _cookieService = DependencyService.Get<ICookieService>();
-            Task.Run(async () => { _tokensDatabase = await TokensDatabase.Instance; });
+            _tokensDatabase = TokensDatabase.Instance.GetAwaiter().GetResult();
         }
 
         public async Task<string> GetAccessTokenAsync(AccountCredentials credentials = null)

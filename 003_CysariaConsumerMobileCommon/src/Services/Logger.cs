@@ -18,9 +18,8 @@ namespace Cysaria.Consumer.Mobile.Common.Services
 
         public Logger()
         {
-            // The database opens in the background; Insert before it is ready finds _logDatabase
-            // null.
-            Task.Run(async () => { _logDatabase = await LogDatabase.Instance; });
+            // Waits for the database to open, so Insert never finds _logDatabase null.
+            _logDatabase = LogDatabase.Instance.GetAwaiter().GetResult();
         }
 
         public void Insert(LogLevel logLevel, LogScope logScope, string message)

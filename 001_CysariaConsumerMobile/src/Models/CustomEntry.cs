@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Cysaria.Consumer.Mobile.Models
+{
+    /// <summary>
+    /// The sign-in page's entry, styled by LoginEntry.
+    /// </summary>
+    public class CustomEntry : Entry
+    {
+    }
+}
