@@ -6,7 +6,7 @@ namespace Cysaria.Consumer.Mobile.Common
         /// The base for every ConsumerWebClient route; it has no trailing slash because routes
         /// begin with "/api".
         /// </summary>
-        public const string WebAppUrl = "https://consumerappv2.apps.example";
+        public static readonly string WebAppUrl = System.Environment.GetEnvironmentVariable("CYSARIA_WEBAPP_URL") ?? "https://consumerappv2.apps.example";
         public const string InteleMessageURL = "https://messagingv2.apps.example";
         public const string InteleMessageHost = "messagingv2.apps.example";
         public const string InteleVisitSchedulerUrl = "https://intelevisit-scheduler.apps.example/Customer";
@@ -14,13 +14,13 @@ namespace Cysaria.Consumer.Mobile.Common
         /// <summary>
         /// The SSO client posts both the password grant and the refresh grant to this URL.
         /// </summary>
-        public const string SSOTokenUrl = "https://ssov2.apps.example/connect/token";
+        public static readonly string SSOTokenUrl = System.Environment.GetEnvironmentVariable("CYSARIA_SSO_TOKEN_URL") ?? "https://ssov2.apps.example/connect/token";
         public const string SSOHost = "ssov2.apps.example";
         public const string SignalingHubUrl = "https://intelevisit-signaling.apps.example/VideoSignalingHub";
         /// <summary>
         /// TabletApiClient adds "/api/v1/..." to this base.
         /// </summary>
-        public const string TabletApiUrl = "https://apis.gateway.example/tabletapi";
+        public static readonly string TabletApiUrl = System.Environment.GetEnvironmentVariable("CYSARIA_TABLETAPI_URL") ?? "https://apis.gateway.example/tabletapi";
         /// <summary>
         /// This connection string is a listen-only one, used to register for notifications.
         /// </summary>

@@ -229,6 +229,7 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Popped += (sender, e) => Swap(e.Page, navigationPage.CurrentPage);
                 navigationPage.PoppedToRoot += (sender, e) => Swap((e as PoppedToRootEventArgs)?.PoppedPages.LastOrDefault(), navigationPage.CurrentPage);
             }
+            page.IsPlatformEnabled = true;
             Console.WriteLine($"[screen] {Describe(page)}");
             lock (PagesShown)
             {
@@ -240,6 +241,7 @@ namespace Xamarin.Forms.Platform.Android
         private static void Swap(Page leaving, Page coming)
         {
             leaving?.SendDisappearing();
+            coming.IsPlatformEnabled = true;
             Console.WriteLine($"[screen] {coming.GetType().Name}");
             lock (PagesShown)
             {

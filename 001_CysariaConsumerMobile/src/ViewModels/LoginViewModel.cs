@@ -62,10 +62,10 @@ namespace Cysaria.Consumer.Mobile.ViewModels
                 App.LogRuntimeData(LogLevel.Trace, LogScope.Login, "ExecuteLogin: BadRequestException", bad);
                 await Application.Current.MainPage.DisplayAlert("Error", "Incorrect username or password. Please try again.", "OK");
             }
-            catch (HttpRequestException http)
+            catch (HttpRequestException http) when (http.InnerException == null)
             {
-                // Any HttpRequestException in this flow, not only one from sign-in, shows the
-                // unknown-phone message.
+                // A server that answered with an error status shows the unknown-phone message; one
+                // that could not be reached carries the connection error and lands below.
                 App.LogRuntimeData(LogLevel.Trace, LogScope.Login, "ExecuteLogin: BadRequestException", http);
                 await Application.Current.MainPage.DisplayAlert("Error", "The phone you entered doesn't appear to belong to an account. Please check the number you entered and try again.", "OK");
             }
