@@ -103,6 +103,11 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
             Application.Context = this;
+            // An app's own folders always exist on a phone.
+            foreach (var folder in new[] { Environment.SpecialFolder.MyDocuments, Environment.SpecialFolder.LocalApplicationData })
+            {
+                System.IO.Directory.CreateDirectory(Environment.GetFolderPath(folder, Environment.SpecialFolderOption.DoNotVerify));
+            }
         }
 
         protected virtual void OnPause()

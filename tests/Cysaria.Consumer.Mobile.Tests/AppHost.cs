@@ -178,6 +178,28 @@ namespace Cysaria.Consumer.Mobile.Tests
             WaitFor(() => Forms.Alerts.ToArray().Any(a => a.Contains(text)), $"the alert \"{text}\"");
         }
 
+        /// <summary>
+        /// The views of this kind inside element, in the order the page declares them.
+        /// </summary>
+        public static List<T> Find<T>(Element element) where T : Element
+        {
+            var found = new List<T>();
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is T match)
+                {
+                    found.Add(match);
+                }
+                found.AddRange(Find<T>(child));
+            }
+            return found;
+        }
+
+        public static Button ButtonWithText(Element element, string text)
+        {
+            return Find<Button>(element).Single(b => b.Text == text);
+        }
+
         public static void Tap(Button button)
         {
             ((IButtonController)button).SendClicked();
