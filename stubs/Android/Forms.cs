@@ -229,7 +229,7 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Popped += (sender, e) => Swap(e.Page, navigationPage.CurrentPage);
                 navigationPage.PoppedToRoot += (sender, e) => Swap((e as PoppedToRootEventArgs)?.PoppedPages.LastOrDefault(), navigationPage.CurrentPage);
             }
-            page.IsPlatformEnabled = true;
+            Render(page);
             Console.WriteLine($"[screen] {Describe(page)}");
             lock (PagesShown)
             {
@@ -241,13 +241,30 @@ namespace Xamarin.Forms.Platform.Android
         private static void Swap(Page leaving, Page coming)
         {
             leaving?.SendDisappearing();
-            coming.IsPlatformEnabled = true;
+            Render(coming);
             Console.WriteLine($"[screen] {coming.GetType().Name}");
             lock (PagesShown)
             {
                 PagesShown.Add(coming.GetType().Name);
             }
             coming.SendAppearing();
+        }
+
+        /// <summary>
+        /// Marks the element and all inside it as having a native view, as renderers do, so that
+        /// alerts show and layouts run.
+        /// </summary>
+        private static void Render(Element element)
+        {
+            if (element is VisualElement visualElement && !visualElement.IsPlatformEnabled)
+            {
+                visualElement.IsPlatformEnabled = true;
+                element.DescendantAdded += (sender, e) => Render(e.Element);
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                Render(child);
+            }
         }
 
         private static string Describe(Page page)
