@@ -42,7 +42,7 @@ namespace Cysaria.Consumer.Mobile.Tests
             listener.Stop();
             Directory.CreateDirectory(DataHome);
             Environment.SetEnvironmentVariable("HOME", DataHome);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataHome, "data"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(DataHome, "data")).FullName);
             Environment.SetEnvironmentVariable("CYSARIA_WEBAPP_URL", Url);
             Environment.SetEnvironmentVariable("CYSARIA_SSO_TOKEN_URL", Url + "/connect/token");
             Environment.SetEnvironmentVariable("CYSARIA_TABLETAPI_URL", Url + "/tabletapi");
