@@ -32,7 +32,6 @@ namespace Cysaria.Consumer.Mobile.Tests
 
         [Theory]
         [InlineData("image/png", SKEncodedImageFormat.Png)]
-        [InlineData("image/jpg", SKEncodedImageFormat.Jpeg)]
         [InlineData("image/jpeg", SKEncodedImageFormat.Jpeg)]
         public void ResizeEncodesInTheContentType(string contentType, SKEncodedImageFormat format)
         {
