@@ -29,7 +29,7 @@ namespace Microsoft.Azure.CognitiveServices.ContentModerator
         }
     }
 
-    public class ContentModeratorClient : IDisposable
+    public class ContentModeratorClient
     {
         private readonly HttpClient _httpClient = new HttpClient();
 
@@ -67,11 +67,6 @@ namespace Microsoft.Azure.CognitiveServices.ContentModerator
                 Response = response,
                 Body = JsonConvert.DeserializeObject<T>(content)
             };
-        }
-
-        public void Dispose()
-        {
-            _httpClient.Dispose();
         }
     }
 

@@ -61,13 +61,14 @@ namespace Xamarin.CommunityToolkit.UI.Views
 
         public event EventHandler<MediaCapturedEventArgs> MediaCaptured;
 
+#pragma warning disable CS0067 // no camera here comes or goes
         public event EventHandler<bool> OnAvailable;
+#pragma warning restore CS0067
 
         public void Shutter()
         {
             var frame = Frame;
             Console.WriteLine($"[device] camera shutter: {frame?.Length ?? 0} bytes, rotation {FrameRotation}");
-            OnAvailable?.Invoke(this, frame != null);
             MediaCaptured?.Invoke(this, new MediaCapturedEventArgs(frame == null ? null : ImageSource.FromStream(() => new MemoryStream(frame)), frame, FrameRotation));
         }
     }

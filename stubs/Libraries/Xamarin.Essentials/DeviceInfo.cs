@@ -24,13 +24,10 @@ namespace Xamarin.Essentials
 
     public static class VersionTracking
     {
-        public static bool IsTracked { get; private set; }
-
         public static string CurrentVersion => AppInfo.VersionString;
 
         public static void Track()
         {
-            IsTracked = true;
         }
     }
 
