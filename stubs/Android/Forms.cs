@@ -44,8 +44,9 @@ namespace Xamarin.Forms
                     {
                         Alerts.Add($"{alert.Title}: {alert.Message}");
                     }
-                    Console.WriteLine($"[alert] {alert.Title}: {alert.Message} [{alert.Accept ?? alert.Cancel}] -> {(AlertAnswer && alert.Accept != null ? alert.Accept : alert.Cancel)}");
-                    alert.SetResult(AlertAnswer && alert.Accept != null);
+                    var accepted = AlertAnswer && alert.Accept != null;
+                    Console.WriteLine($"[alert] {alert.Title}: {alert.Message} -> {(accepted ? alert.Accept : alert.Cancel)}");
+                    alert.SetResult(accepted);
                 });
             }
             IsInitialized = true;

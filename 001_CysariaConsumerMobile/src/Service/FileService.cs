@@ -41,12 +41,8 @@ namespace Cysaria.Consumer.Mobile.Service
         /// </summary>
         public byte[] ApplyRotation(string filePath, bool isFrontCamera, double rotation)
         {
-            SKEncodedImageFormat format;
-            using (var codec = SKCodec.Create(filePath))
-            {
-                format = codec.EncodedFormat;
-            }
-            using var original = SKBitmap.Decode(filePath);
+            using var codec = SKCodec.Create(filePath);
+            using var original = SKBitmap.Decode(codec);
             var quarterTurns = ((int)Math.Round(rotation / 90) % 4 + 4) % 4;
             var sideways = quarterTurns % 2 == 1;
             using var rotated = new SKBitmap(sideways ? original.Height : original.Width, sideways ? original.Width : original.Height);
@@ -60,7 +56,7 @@ namespace Cysaria.Consumer.Mobile.Service
                 }
                 canvas.DrawBitmap(original, -original.Width / 2f, -original.Height / 2f);
             }
-            return Write(filePath, rotated, format == SKEncodedImageFormat.Png ? format : SKEncodedImageFormat.Jpeg);
+            return Write(filePath, rotated, codec.EncodedFormat == SKEncodedImageFormat.Png ? SKEncodedImageFormat.Png : SKEncodedImageFormat.Jpeg);
         }
 
         private static byte[] Write(string filePath, SKBitmap bitmap, SKEncodedImageFormat format)
