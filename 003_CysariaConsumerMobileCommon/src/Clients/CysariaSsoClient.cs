@@ -59,8 +59,8 @@ namespace Cysaria.Consumer.Mobile.Common.Clients
             {
                 Logger.Insert(LogLevel.Verbose, LogScope.CysariaSsoClient, "RefreshTokensAsync");
 
-                // refreshToken goes into the form body as it is, without URL encoding.
-                var requestContent = new StringContent($"grant_type=refresh_token&refresh_token={refreshToken}&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET", Encoding.UTF8, "application/x-www-form-urlencoded");
+                // refreshToken is URL encoded, as the form body needs.
+                var requestContent = new StringContent($"grant_type=refresh_token&refresh_token={Uri.EscapeDataString(refreshToken)}&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET", Encoding.UTF8, "application/x-www-form-urlencoded");
                 var tokensData = await DataService.SendDataGetResponseAsync<TokensData>(new Uri(ServiceSettings.SSOTokenUrl), requestContent).ConfigureAwait(false);
 
                 return tokensData;

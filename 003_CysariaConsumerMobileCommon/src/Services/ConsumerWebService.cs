@@ -86,9 +86,9 @@ namespace Cysaria.Consumer.Mobile.Common.Services
             if (runtimeLogList.Count > 0)
             {
                 await _consumerWebClient.SendRuntimeLogsAsync(runtimeLogList, accessToken);
-                // Clears only after a successful upload; logs written between listing and clearing
-                // are lost.
-                await Logger.ClearAsync();
+                // Removes only the listed entries, the oldest ones, after a successful upload; logs
+                // written between listing and removing stay for the next upload.
+                await Logger.TrimAsync(runtimeLogList.Count);
             }
         }
 

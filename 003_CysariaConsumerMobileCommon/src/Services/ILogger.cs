@@ -11,5 +11,6 @@ namespace Cysaria.Consumer.Mobile.Common.Services
         void Insert(LogLevel logLevel, LogScope logScope, string message, Exception exception);
         Task<List<RuntimeLog>> ListAsync(string[] logLevels = null);
         Task ClearAsync();
+        Task TrimAsync(int count);
     }
 }

@@ -62,9 +62,8 @@ namespace Cysaria.Consumer.Mobile.Common.Services
             if (runtimeLogList.Count > 500)
             {
                 await _logDatabase.TrimAsync(runtimeLogList.Count - 500);
-                // After trimming, the full list is returned and the logLevels filter is not
-                // applied.
-                return await _logDatabase.ListAsync();
+                // The trimmed list is read again, then filtered by logLevels like any other.
+                runtimeLogList = await _logDatabase.ListAsync();
             }
             return logLevels == null ? runtimeLogList : runtimeLogList.Where(l => logLevels.Contains(l.LogLevel)).ToList();
         }
@@ -72,6 +71,11 @@ namespace Cysaria.Consumer.Mobile.Common.Services
         public async Task ClearAsync()
         {
             await _logDatabase.ClearAsync();
+        }
+
+        public async Task TrimAsync(int count)
+        {
+            await _logDatabase.TrimAsync(count);
         }
     }
 }
