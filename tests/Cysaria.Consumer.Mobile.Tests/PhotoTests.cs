@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Cysaria.Consumer.Mobile.Common;
 using Cysaria.Consumer.Mobile.Models;
 using Cysaria.Consumer.Mobile.Views;
@@ -119,6 +122,51 @@ namespace Cysaria.Consumer.Mobile.Tests
             Assert.Equal(opened + 1, MediaPicker.Opened);
             var resized = SKBitmap.Decode(File.ReadAllBytes(((FileImageSource)confirmation.FindByName<Image>("ConfirmationImage").Source).File));
             Assert.Equal((1200, 400), (resized.Width, resized.Height));
+        }
+
+        /// <summary>
+        /// A picked photo whose stream hands over at most 1000 bytes a read, as a content stream may.
+        /// </summary>
+        private class PickedInChunks : FileResult
+        {
+            private readonly byte[] _image;
+
+            public PickedInChunks(byte[] image) : base("picked.png", "image/png")
+            {
+                _image = image;
+            }
+
+            public override Task<Stream> OpenReadAsync()
+            {
+                return Task.FromResult<Stream>(new ChunkedStream(_image));
+            }
+
+            private class ChunkedStream : MemoryStream
+            {
+                public ChunkedStream(byte[] data) : base(data)
+                {
+                }
+
+                public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+                {
+                    return base.ReadAsync(buffer, offset, Math.Min(count, 1000), cancellationToken);
+                }
+            }
+        }
+
+        [Fact]
+        public void PhotoPickedInChunksArrivesWhole()
+        {
+            StartServers();
+            LaunchSignedIn();
+            MediaPicker.NextPick = new PickedInChunks(Image(1600, 1200, Sky, SKEncodedImageFormat.Png));
+
+            PhotoWebView.InvokeAction(InvokeCSharpActionNames.SelectExistingPhoto);
+
+            var confirmation = WaitForScreen<PhotoConfirmationPage>();
+            var resized = SKBitmap.Decode(File.ReadAllBytes(((FileImageSource)confirmation.FindByName<Image>("ConfirmationImage").Source).File));
+            Assert.Equal((1200, 900), (resized.Width, resized.Height));
+            Assert.InRange(resized.GetPixel(1199, 899).Blue, Sky.Blue - 5, Sky.Blue + 5);
         }
 
         [Fact]

@@ -1,10 +1,13 @@
+using System;
 using System.Linq;
+using Cysaria.Consumer.Mobile.Common.Services;
 using Cysaria.Consumer.Mobile.Models;
 using Cysaria.Consumer.Mobile.ViewModels;
 using Cysaria.Consumer.Mobile.Views;
 using Sharpnado.Tabs;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 using static Cysaria.Consumer.Mobile.Tests.AppHost;
 
@@ -96,6 +99,30 @@ namespace Cysaria.Consumer.Mobile.Tests
             WaitForAlert("Video Visitation requires microphone and camera permissions.");
             WaitFor(() => AppInfo.SettingsOpened == 1, "the settings");
             Assert.Equal(new[] { typeof(Permissions.Microphone) }, Permissions.Requested);
+        }
+
+        [Fact]
+        public void VideoTabAlertThatFailsIsLoggedAndTheTabsStay()
+        {
+            StartServers();
+            var tabs = LaunchSignedIn();
+            Permissions.Answers[typeof(Permissions.Microphone)] = PermissionStatus.Denied;
+            var logger = DependencyService.Get<ILogger>();
+            // The alert fails to show; an error escaping the permission command would end the app.
+            var failingAlert = new object();
+            MessagingCenter.Subscribe<Page, AlertArguments>(failingAlert, Page.AlertSignalName, (page, alert) => throw new InvalidOperationException("The activity is gone."));
+            try
+            {
+                TabBar(tabs).SelectedIndex = 3;
+
+                WaitFor(() => logger.ListAsync().Result.Any(l => l.LogMessage.StartsWith("AskForPermissionsAsync")), "the failure in the log");
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(failingAlert, Page.AlertSignalName);
+            }
+            Assert.IsType<CustomTabbedPage>(Screen);
+            Assert.Equal(0, AppInfo.SettingsOpened);
         }
 
         [Fact]

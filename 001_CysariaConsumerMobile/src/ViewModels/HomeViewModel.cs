@@ -31,9 +31,9 @@ namespace Cysaria.Consumer.Mobile.ViewModels
                 return;
             }
 
-            // The script hooks the page's 'signout' and 'try-it-out' elements to C# actions; both
-            // ids must exist in the loaded page.
-            HomeWebView.Javascript = " \r\n             document.getElementById('signout').addEventListener('click', (e) => { invokeCSharpAction('SignOut') });\r\n             document.getElementById('try-it-out').addEventListener('click', (e) => { invokeCSharpAction('TryItOut') });";
+            // The script hooks the page's 'signout' and 'try-it-out' elements to C# actions; the
+            // offline page has no 'try-it-out', so that one is hooked only where it exists.
+            HomeWebView.Javascript = " \r\n             document.getElementById('signout').addEventListener('click', (e) => { invokeCSharpAction('SignOut') });\r\n             var tryItOut = document.getElementById('try-it-out'); if (tryItOut) { tryItOut.addEventListener('click', (e) => { invokeCSharpAction('TryItOut') }); }";
 
             if (GeneralSettings.Offline)
             {

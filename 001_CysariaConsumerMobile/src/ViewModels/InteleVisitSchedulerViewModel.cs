@@ -45,11 +45,11 @@ namespace Cysaria.Consumer.Mobile.ViewModels
             }
             else
             {
-                // The local zone's display name is passed as the timezone value.
+                // The local zone's display name is passed, URL encoded, as the timezone value.
                 var timeZone = TimeZoneInfo.Local;
 
                 var uri = new Uri(
-                    $"https://scheduler.example/Customer/connect?access_token={App.AccessToken}&locale={CultureInfo.CurrentUICulture.TwoLetterISOLanguageName}&context=consumerApp&timezone={timeZone.DisplayName}");
+                    $"https://scheduler.example/Customer/connect?access_token={App.AccessToken}&locale={CultureInfo.CurrentUICulture.TwoLetterISOLanguageName}&context=consumerApp&timezone={Uri.EscapeDataString(timeZone.DisplayName)}");
                 InteleVisitSchedulerWebView.Uri = uri;
             }
         }
@@ -138,10 +138,9 @@ namespace Cysaria.Consumer.Mobile.ViewModels
             }
             catch (Exception ex)
             {
+                // The error is logged and not rethrown: the command that called this method runs
+                // it without awaiting, so nothing above would catch it.
                 App.LogRuntimeData(LogLevel.Error, LogScope.VideoVisit, "AskForPermissionsAsync", ex);
-                // The error is rethrown after logging, so it reaches the command that called this
-                // method.
-                throw;
             }
             
         }

@@ -113,8 +113,10 @@ namespace Cysaria.Consumer.Mobile.ViewModels
             }
             catch (Exception ex)
             {
-                // Failures are only logged, so the page stays put without any alert.
+                // Failures are logged and the user is told; the page stays put, so Continue can be
+                // tried again.
                 App.LogRuntimeData(LogLevel.Error, LogScope.PhotoUpload, "Could not evaluate photo", ex);
+                await Application.Current.MainPage.DisplayAlert("Error", "Something went wrong.", "OK");
             }
             finally
             {

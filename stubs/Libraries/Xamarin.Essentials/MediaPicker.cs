@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials.MediaPicker: the photo the user picks is set on
-// MediaPicker.NextPick (null: the user cancels).
+// MediaPicker.NextPick (null: the user cancels); a test may hand its own stream.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -22,7 +22,7 @@ namespace Xamarin.Essentials
         public string FullPath { get; }
         public string ContentType { get; }
 
-        public Task<Stream> OpenReadAsync()
+        public virtual Task<Stream> OpenReadAsync()
         {
             return Task.FromResult<Stream>(File.OpenRead(FullPath));
         }

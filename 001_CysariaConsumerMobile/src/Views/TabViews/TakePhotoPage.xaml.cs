@@ -94,13 +94,18 @@ namespace Cysaria.Consumer.Mobile.Views.TabViews
                 await MediaPicker.PickPhotoAsync(new MediaPickerOptions { Title = "Please select an image" });
             if (result != null)
             {
-                var stream = await result.OpenReadAsync();
+                using var stream = await result.OpenReadAsync();
 
-                // The buffer is sized from stream.Length and a single ReadAsync fills it, so the
-                // stream must report its length and the length must fit in an int.
+                // The buffer is sized from stream.Length and ReadAsync is repeated until it is full,
+                // as one read may return fewer bytes; the stream must report its length and the
+                // length must fit in an int.
                 byte[] imageData = new byte[stream.Length];
                 int count = Convert.ToInt32(stream.Length);
-                await stream.ReadAsync(imageData, 0, count);
+                int read = 0, chunk;
+                while (read < count && (chunk = await stream.ReadAsync(imageData, read, count - read)) > 0)
+                {
+                    read += chunk;
+                }
 
                 var contentType = ContentTypes.ToEquivalent(result.ContentType);
 
