@@ -48,9 +48,9 @@ namespace Cysaria.Consumer.Mobile.ViewModels
             }
             else
             {
-                // The token, UI language and version 4 go in the query string, so SetSource must
+                // The token, UI language and app version go in the query string, so SetSource must
                 // run again after the token changes.
-                Uri uri = new Uri($"https://app.example?access_token={App.AccessToken}&locale={CultureInfo.CurrentUICulture.TwoLetterISOLanguageName}&version={4}");
+                Uri uri = new Uri($"https://app.example?access_token={App.AccessToken}&locale={CultureInfo.CurrentUICulture.TwoLetterISOLanguageName}&version={Constants.AppVersion}");
                 HomeWebView.Uri = uri;
             }
         }

@@ -1,3 +1,4 @@
+using Cysaria.Consumer.Mobile.Common;
 using Cysaria.Consumer.Mobile.Common.Exceptions;
 using Cysaria.Consumer.Mobile.Common.Models;
 using Cysaria.Consumer.Mobile.ViewModels.Base;
@@ -42,7 +43,7 @@ namespace Cysaria.Consumer.Mobile.ViewModels
                 EnvironmentConfiguration environmentConfiguration = await EnvironmentService.GetEnvironmentConfiguration(App.AccessToken);
 
                 // Check if the device meets minimum requirement
-                if (environmentConfiguration.MinSupportedMobileVersion > 4)
+                if (environmentConfiguration.MinSupportedMobileVersion > Constants.AppVersion)
                 {
                     Application.Current.MainPage = new UpdateRequiredPage();
                     return;

@@ -1,3 +1,4 @@
+using Cysaria.Consumer.Mobile.Common;
 using Cysaria.Consumer.Mobile.Common.Models;
 using Cysaria.Consumer.Mobile.ViewModels.Base;
 using Cysaria.Consumer.Mobile.Views;
@@ -25,7 +26,7 @@ namespace Cysaria.Consumer.Mobile.ViewModels
 
                 EnvironmentConfiguration environmentConfiguration = await EnvironmentService.GetEnvironmentConfiguration(App.AccessToken);
 
-                if (environmentConfiguration.MinSupportedMobileVersion > 4)
+                if (environmentConfiguration.MinSupportedMobileVersion > Constants.AppVersion)
                 {
                     Application.Current.MainPage = new UpdateRequiredPage();
                     return;

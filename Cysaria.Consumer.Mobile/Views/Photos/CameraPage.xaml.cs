@@ -8,6 +8,7 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
+using Cysaria.Consumer.Mobile.Common;
 using Cysaria.Consumer.Mobile.Common.Models;
 using Cysaria.Consumer.Mobile.Common.Services;
 using Cysaria.Consumer.Mobile.Models;
@@ -67,7 +68,7 @@ namespace Cysaria.Consumer.Mobile.Views.Photos
             // page without resizing or rotation.
             if(!string.IsNullOrEmpty(fileName))
             {
-                imageData = _fileService.ResizeImage(fileName, imageData, contentType, 1200);
+                imageData = _fileService.ResizeImage(fileName, imageData, contentType, GeneralSettings.MaxPhotoSize);
 
                 // Runs after the resize and replaces imageData with what ApplyRotation returns.
                 // The front-camera flag and e.Rotation are its inputs.

@@ -43,7 +43,7 @@ namespace Cysaria.Consumer.Mobile.Views.TabViews
 			 // Tab switching is marshalled to the main thread because the web view action may
 			 // arrive on another thread.
 			 Device.InvokeOnMainThreadAsync(()=>{
-                (Parent as Sharpnado.Tabs.ViewSwitcher).SelectedIndex = 1;
+                (Parent as Sharpnado.Tabs.ViewSwitcher).SelectedIndex = (int)Common.Models.PageIndex.TakePhoto;
             });
 		}
 		
@@ -56,13 +56,13 @@ namespace Cysaria.Consumer.Mobile.Views.TabViews
                 // exclusive, so a URL matching several hosts runs each branch.
                 if (e.Url.Contains("messaging.portal.example"))
                 {
-                    (Parent as Sharpnado.Tabs.ViewSwitcher).SelectedIndex = 2;
+                    (Parent as Sharpnado.Tabs.ViewSwitcher).SelectedIndex = (int)Common.Models.PageIndex.Messages;
                     e.Cancel = true;
                 }
 
                 if (e.Url.Contains("scheduler.portal.example"))
                 {
-                    (Parent as Sharpnado.Tabs.ViewSwitcher).SelectedIndex = 3;
+                    (Parent as Sharpnado.Tabs.ViewSwitcher).SelectedIndex = (int)Common.Models.PageIndex.InteleVisitScheduler;
                     e.Cancel = true;
                 }
 

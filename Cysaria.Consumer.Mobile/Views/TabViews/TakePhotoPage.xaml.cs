@@ -116,9 +116,9 @@ namespace Cysaria.Consumer.Mobile.Views.TabViews
                 // unchanged; the request then carries that empty path as FileName.
                 if (!string.IsNullOrEmpty(filePath))
                 {
-                    // The bytes are resized with 1200 as the size limit, and the result replaces
+                    // The bytes are resized with MaxPhotoSize as the size limit, and the result replaces
                     // imageData, so the preview and the request both use the resized data.
-                    imageData = _fileService.ResizeImage(filePath, imageData, contentType, 1200);
+                    imageData = _fileService.ResizeImage(filePath, imageData, contentType, GeneralSettings.MaxPhotoSize);
                 }
 
                 // The factory opens a new MemoryStream over the same array each time it is called,
@@ -144,7 +144,7 @@ namespace Cysaria.Consumer.Mobile.Views.TabViews
 
         private void ReturnHome()
         {
-            ViewModelLocator.CustomTabbedViewModel.SelectedIndex = 0;
+            ViewModelLocator.CustomTabbedViewModel.SelectedIndex = (int)PageIndex.Home;
         }
 
         /// <summary>
