@@ -12,7 +12,7 @@ namespace Cysaria.Consumer.Mobile.ViewModels
     /// </summary>
     public class UpdateRequiredViewModel : ViewModelBase
     {
-        public ICommand UpdateCommend => new Command(async () => await ExecuteUpdate());
+        public ICommand UpdateCommand => new Command(async () => await ExecuteUpdate());
 
         /// <summary>
         /// Opens the app's store page.
