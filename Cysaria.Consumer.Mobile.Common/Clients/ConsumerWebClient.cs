@@ -33,9 +33,7 @@ namespace Cysaria.Consumer.Mobile.Common.Clients
 
                 // The "result" field is not unwrapped here, so RegistrationResult has to match the
                 // whole body.
-                var registrationResult = await DataService.SendDataGetResponseAsync<RegistrationResult>(new Uri($"{ServiceSettings.WebAppUrl}/api/RegisterDevice"), requestContent, accessToken).ConfigureAwait(false);
-
-                return registrationResult;
+                return await DataService.SendDataGetResponseAsync<RegistrationResult>(new Uri($"{ServiceSettings.WebAppUrl}/api/RegisterDevice"), requestContent, accessToken).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
@@ -53,9 +51,7 @@ namespace Cysaria.Consumer.Mobile.Common.Clients
 
                 // POST with no body. The count comes from the top-level "result" through the
                 // UnreadMessages model.
-                var number = await DataService.SendDataGetResponseAsync<UnreadMessages>(new Uri($"{ServiceSettings.WebAppUrl}/api/UnreadMessages"), null, accessToken);
-
-                return number;
+                return await DataService.SendDataGetResponseAsync<UnreadMessages>(new Uri($"{ServiceSettings.WebAppUrl}/api/UnreadMessages"), null, accessToken);
             }
             catch (Exception ex)
             {

@@ -34,9 +34,7 @@ namespace Cysaria.Consumer.Mobile.Common.Clients
 
                 // The token endpoint expects form encoding, not JSON.
                 var loginContent = new StringContent(loginData.ToQueryString(), Encoding.UTF8, "application/x-www-form-urlencoded");
-                var tokensData = await DataService.SendDataGetResponseAsync<TokensData>(new Uri(ServiceSettings.SSOTokenUrl), loginContent).ConfigureAwait(false);
-
-                return tokensData;
+                return await DataService.SendDataGetResponseAsync<TokensData>(new Uri(ServiceSettings.SSOTokenUrl), loginContent).ConfigureAwait(false);
             }
             catch (BadRequestException ex)
             {
@@ -61,9 +59,7 @@ namespace Cysaria.Consumer.Mobile.Common.Clients
 
                 // refreshToken is URL encoded, as the form body needs.
                 var requestContent = new StringContent($"grant_type=refresh_token&refresh_token={Uri.EscapeDataString(refreshToken)}&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET", Encoding.UTF8, "application/x-www-form-urlencoded");
-                var tokensData = await DataService.SendDataGetResponseAsync<TokensData>(new Uri(ServiceSettings.SSOTokenUrl), requestContent).ConfigureAwait(false);
-
-                return tokensData;
+                return await DataService.SendDataGetResponseAsync<TokensData>(new Uri(ServiceSettings.SSOTokenUrl), requestContent).ConfigureAwait(false);
             }
             catch (BadRequestException ex)
             {

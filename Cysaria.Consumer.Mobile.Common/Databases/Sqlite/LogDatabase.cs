@@ -17,7 +17,7 @@ namespace Cysaria.Consumer.Mobile.Common.Databases.Sqlite
             var instance = new LogDatabase();
             // The constructor assigns the static connection before this line, so Database is never
             // null here.
-            CreateTableResult result = await Database.CreateTableAsync<RuntimeLog>();
+            await Database.CreateTableAsync<RuntimeLog>();
             return instance;
         });
 

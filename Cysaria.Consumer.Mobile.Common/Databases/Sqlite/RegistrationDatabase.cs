@@ -14,7 +14,7 @@ namespace Cysaria.Consumer.Mobile.Common.Databases.Sqlite
         public static readonly AsyncLazy<RegistrationDatabase> Instance = new AsyncLazy<RegistrationDatabase>(async () =>
         {
             var instance = new RegistrationDatabase();
-            CreateTableResult result = await Database.CreateTableAsync<RegistrationData>();
+            await Database.CreateTableAsync<RegistrationData>();
             return instance;
         });
 

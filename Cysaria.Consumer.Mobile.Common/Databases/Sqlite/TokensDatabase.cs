@@ -16,7 +16,7 @@ namespace Cysaria.Consumer.Mobile.Common.Databases.Sqlite
         public static readonly AsyncLazy<TokensDatabase> Instance = new AsyncLazy<TokensDatabase>(async () =>
         {
             var instance = new TokensDatabase();
-            CreateTableResult result = await Database.CreateTableAsync<TokensData>();
+            await Database.CreateTableAsync<TokensData>();
             return instance;
         });
 

@@ -62,7 +62,7 @@ namespace Cysaria.Consumer.Mobile.Views.Photos
 
             // Reads the lens at capture time, so switching cameras before the event arrives
             // changes this value.
-            var isFrontCamera = CameraView.CameraOptions == CameraOptions.Front ? true : false;
+            var isFrontCamera = CameraView.CameraOptions == CameraOptions.Front;
             
             // When the save returns no file name, the raw captured bytes go to the confirmation
             // page without resizing or rotation.
