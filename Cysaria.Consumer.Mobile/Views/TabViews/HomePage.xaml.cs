@@ -1,11 +1,12 @@
-#pragma warning disable
 using System;
+using Cysaria.Consumer.Mobile.Models;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Cysaria.Consumer.Mobile.Views.TabViews
 {
-	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class HomePage : global::Cysaria.Consumer.Mobile.Models.BaseContentView
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class HomePage : BaseContentView
 	{
 		public HomePage()
 		{
